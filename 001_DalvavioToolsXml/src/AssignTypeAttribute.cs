@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Dalvavio.Tools.Strings;
 
 namespace Dalvavio.Tools.Xml
 {

@@ -488,7 +488,8 @@ namespace Dalvavio.Windows.Forms
                             } break;
                     case AppointmentMouseOperation.SizeBottom:
                         {
-                            DateTime newEnd = (changingAppointment.EndDate.Date).AddMinutes(dayView.apptGridElement.MinutesFromCoords(offsetPosition.Y));
+                            // dragStartPoint is here the distance from the pointer down to the bottom edge.
+                            DateTime newEnd = (changingAppointment.EndDate.Date).AddMinutes(dayView.apptGridElement.MinutesFromCoords(e.Y + dragStartPoint.Y));
                             changingAppointment.EndDate = (changingAppointment.StartDate).AddMinutes(dayView.MinutesPerSlot) <= newEnd ? (newEnd) : (changingAppointment.StartDate).AddMinutes(dayView.MinutesPerSlot);
                         } break;
                 }

@@ -265,7 +265,7 @@ namespace Dalvavio.Windows.Forms
 
         public override void OnElementBoundsChanged(UIElement element, System.Drawing.Rectangle oldBounds)
         {
-            if (element == null)
+            if ((element == null) || (element is VerticalScrollbarElement))
                 SetBounds();
         }
 
@@ -314,7 +314,8 @@ namespace Dalvavio.Windows.Forms
 
         private void SetBounds()
         {
-            Bounds = new Rectangle(dayView.HourLabelWidth, 0, dayView.DaysToShow * dayView.MinDayWidth, dayView.hourBar.Bounds.Height);
+            // The columns widen to fill the view, as the header's do; MinDayWidth is their minimum.
+            Bounds = new Rectangle(dayView.HourLabelWidth, 0, Math.Max(dayView.DaysToShow * dayView.MinDayWidth, dayView.InternalClientRectangle.Width - dayView.HourLabelWidth), dayView.hourBar.Bounds.Height);
 
             // Force a redraw on the entire ApptGridElement.
             owner.TriggerVisualUpdateFor(this);

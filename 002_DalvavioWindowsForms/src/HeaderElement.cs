@@ -23,8 +23,8 @@ namespace Dalvavio.Windows.Forms
 
         public override void DrawTo(Graphics g, Rectangle clipArea)
         {
-            // Determine the width of the columns
-            int dayColumnWidth = bounds.Width / dayView.DaysToShow;
+            // The columns are the grid's, so that they stand over its columns.
+            int dayColumnWidth = dayView.apptGridElement.Bounds.Width / dayView.DaysToShow;
 
             // Make sure the day column width is not smaller than our defined minumum.
             if (dayColumnWidth < dayView.MinDayWidth)

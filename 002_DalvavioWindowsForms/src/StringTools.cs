@@ -21,7 +21,8 @@ namespace Dalvavio.Windows.Forms
                 for (int i = 31; i >= 0; i--)
                 {
                     width--;
-                    if (bitmap.GetPixel(i, 0).R == 0)
+                    // A dark pixel, not only a black one: the '|' may be drawn antialiased.
+                    if (bitmap.GetPixel(i, 0).R < 128)
                     {
                         break;
                     }

@@ -102,6 +102,7 @@ namespace Dalvavio.Windows.Forms
                     }
                     drawRect.X += dayView.AppointmentGripWidth;
                     g.DrawString(appointment.Title, dayView.Font, SystemBrushes.WindowText, drawRect, sFmt);
+                    sFmt.Dispose();
                 }
             }
             dayIndex++;
@@ -345,7 +346,7 @@ namespace Dalvavio.Windows.Forms
             {
                 case "AppointmentSpacing":
                 case "AppointmentGripWidth":
-                    owner.TriggerVisualUpdateFor(this);
+                    UpdateAllVisibleAppointments();
                     break;
             }
         }
@@ -414,8 +415,7 @@ namespace Dalvavio.Windows.Forms
             if (x.StartDate > y.StartDate) return 1;
             else if (x.StartDate == y.StartDate)
             {
-                if (y != x) return -1;  // So that the sort actually gives the same list as before.
-                else return 0;
+                return 0;  // So that the sort actually gives the same list as before.
             }
             else return -1;
         }

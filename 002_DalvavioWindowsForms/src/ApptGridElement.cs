@@ -53,7 +53,7 @@ namespace Dalvavio.Windows.Forms
                     if (brush != null)
                         ((IDisposable)brush).Dispose();
                 }
-                if (dayView.SelectionType == SelectionTypes.All && current.Day == dayView.SelectionStart.Day)
+                if (dayView.SelectionType == SelectionTypes.All && current.Date == dayView.SelectionStart.Date)
                 {
                     DrawHourRange(g, clipArea, SystemBrushes.Highlight, dayView.SelectionStart, dayView.SelectionEnd, dayBounds, true);
                 }
@@ -137,7 +137,7 @@ namespace Dalvavio.Windows.Forms
 
             if (end)
             {
-                return (int)Math.Ceiling(slot) + (slot == Math.Ceiling(slot) ? 0 : 1);
+                return (int)Math.Ceiling(slot);
             }
             return (int)Math.Floor(slot);
         }

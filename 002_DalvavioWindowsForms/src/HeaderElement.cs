@@ -62,6 +62,7 @@ namespace Dalvavio.Windows.Forms
                     day = day.AddDays(1);
                 }
             }
+            sFmt.Dispose();
         }
 
         public override void OnKeyUp(KeyEventArgs e)

@@ -27,7 +27,9 @@ namespace Dalvavio.Windows.Forms
                         break;
                     }
                 }
+                bitmapGraphics.Dispose();
             }
+            bitmap.Dispose();
             return new SizeF(width, size.Height);
         }
 

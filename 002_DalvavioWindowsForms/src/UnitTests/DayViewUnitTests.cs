@@ -32,6 +32,13 @@ namespace Dalvavio.Windows.Forms.UnitTests
             {
                 OnKeyPress(new KeyPressEventArgs(key));
             }
+
+            public bool PaintsHighlightAt(int x, int y)
+            {
+                Bitmap bitmap = new Bitmap(Width, Height);
+                OnPaint(new PaintEventArgs(Graphics.FromImage(bitmap), ClientRectangle));
+                return bitmap.GetPixel(x, y).ToArgb() == SystemColors.Highlight.ToArgb();
+            }
         }
 
         private TestDayView NewDayView(int width, int height)
@@ -120,6 +127,7 @@ namespace Dalvavio.Windows.Forms.UnitTests
         public void DragSelectsRangeAndTypingAddsAppointment()
         {
             TestDayView dayView = NewDayView(350, 320);
+            dayView.StartDate = new DateTime(2026, 1, 10);
             dayView.Type('X');
             Assertion.Assert(dayView.Appointments.Count == 0, "Nothing should be added with no selection.");
 
@@ -128,6 +136,10 @@ namespace Dalvavio.Windows.Forms.UnitTests
             DateTime day = dayView.StartDate.AddDays(1);
             Assertion.Assert(dayView.SelectionStart == day.AddHours(10) && dayView.SelectionEnd == day.AddHours(11.5), "Unexpected selection.");
             Assertion.Assert(dayView.SelectionDayID.Equals(2) && dayView.SelectionType == SelectionTypes.All, "Unexpected selection column or type.");
+            Assertion.Assert(dayView.PaintsHighlightAt(200, 100), "The selection should be drawn.");
+            dayView.StartDate = new DateTime(2026, 2, 10);
+            Assertion.Assert(!dayView.PaintsHighlightAt(200, 100), "The selection is not on the 11th of February.");
+            dayView.StartDate = new DateTime(2026, 1, 10);
 
             dayView.Type('L');
             Appointment appointment = dayView.Appointments[0];

@@ -152,7 +152,7 @@ namespace Dalvavio.Windows.Forms
                 {
                     if (dayView.apptGridElement.DatesOverlap(appointment.StartDate, lastEndDate, nestedMinStart))
                     {
-                        bool couldNestCinematically = false;
+                        bool couldNest = false;
                         for (int j = 0; j < nestedApptsList.Count; ++j)
                         {
                             if (!dayView.apptGridElement.DatesOverlap(appointment.StartDate, nestedApptsList[j].EndDate, nestedApptsList[j].StartDate)
@@ -160,11 +160,11 @@ namespace Dalvavio.Windows.Forms
                             {
                                 nestedApptsList.Insert(j + 1, appointment);
                                 appointment.Nested = true;
-                                couldNestCinematically = true;
+                                couldNest = true;
                                 break;
                             }
                         }
-                        if (!couldNestCinematically)
+                        if (!couldNest)
                         {
 
                             nestedApptsList.Add(appointment);
@@ -360,11 +360,11 @@ namespace Dalvavio.Windows.Forms
         {
             foreach (List<Appointment> day in appointmentsToDisplay)
             {
-                foreach (Appointment appointmentBounds in day)
+                foreach (Appointment appointment in day)
                 {
-                    if (appointmentBounds.Bounds.Contains(testPoint))
+                    if (appointment.Bounds.Contains(testPoint))
                     {
-                        hitTestAppointment = appointmentBounds;
+                        hitTestAppointment = appointment;
                         return true;
                     }
                 }

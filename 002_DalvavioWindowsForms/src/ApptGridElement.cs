@@ -82,15 +82,15 @@ namespace Dalvavio.Windows.Forms
                     if (brush != null)
                         ((IDisposable)brush).Dispose();
                 }
-                Pen pen2 = new Pen(Color.Black);
+                Pen gripPen = new Pen(Color.Black);
                 try
                 {
-                    g.DrawRectangle(pen2, dayBounds.Left, dayBounds.Top - 1, dayView.AppointmentGripWidth, dayBounds.Height);
+                    g.DrawRectangle(gripPen, dayBounds.Left, dayBounds.Top - 1, dayView.AppointmentGripWidth, dayBounds.Height);
                 }
                 finally
                 {
-                    if (pen2 != null)
-                        ((IDisposable)pen2).Dispose();
+                    if (gripPen != null)
+                        ((IDisposable)gripPen).Dispose();
                 }
                 current = current.AddDays(1);
             }

@@ -42,7 +42,6 @@ namespace Dalvavio.Windows.Forms
         /// </summary>
         public override void DrawTo(Graphics g, Rectangle clipArea)
         {
-            int dayIndex = 0;
             foreach (List<Appointment> appointments in appointmentsToDisplay)
             {
                 foreach (Appointment appointment in appointments)
@@ -62,7 +61,7 @@ namespace Dalvavio.Windows.Forms
                         finally
                         {
                             if (brush != null)
-                                ((IDisposable)brush).Dispose();
+                                brush.Dispose();
                         }
                     }
                     else
@@ -75,7 +74,7 @@ namespace Dalvavio.Windows.Forms
                         finally
                         {
                             if (sbrush != null)
-                                ((IDisposable)sbrush).Dispose();
+                                sbrush.Dispose();
                         }
                     }
                     Rectangle leftBounds = drawRect;
@@ -88,7 +87,7 @@ namespace Dalvavio.Windows.Forms
                     finally
                     {
                         if (borderBrush != null)
-                            ((IDisposable)borderBrush).Dispose();
+                            borderBrush.Dispose();
                     }
                     Pen pen = new Pen(SystemColors.WindowFrame);
                     try
@@ -98,14 +97,13 @@ namespace Dalvavio.Windows.Forms
                     finally
                     {
                         if (pen != null)
-                            ((IDisposable)pen).Dispose();
+                            pen.Dispose();
                     }
                     drawRect.X += dayView.AppointmentGripWidth;
                     g.DrawString(appointment.Title, dayView.Font, SystemBrushes.WindowText, drawRect, sFmt);
                     sFmt.Dispose();
                 }
             }
-            dayIndex++;
         }
 
 
@@ -118,7 +116,7 @@ namespace Dalvavio.Windows.Forms
             DateTime dayViewStartDate = dayView.StartDate;
             dayViewStartDate = dayViewStartDate.Date;
             dayViewStartDate = dayViewStartDate.AddDays(dayNum);
-            startDate = dayViewStartDate.AddHours((double)dayView.StartHour);
+            startDate = dayViewStartDate.AddHours(dayView.StartHour);
             DateTime endDate = startDate.AddHours(dayView.EndHour - dayView.StartHour);
             endDate = endDate.AddSeconds(-1);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -41,7 +40,7 @@ namespace Dalvavio.Windows.Forms
                 finally
                 {
                     if (brush != null)
-                        ((IDisposable)brush).Dispose();
+                        brush.Dispose();
                 }
                 brush = new SolidBrush(dayView.WorkingHourColor);
                 try
@@ -51,7 +50,7 @@ namespace Dalvavio.Windows.Forms
                 finally
                 {
                     if (brush != null)
-                        ((IDisposable)brush).Dispose();
+                        brush.Dispose();
                 }
                 if (dayView.SelectionType == SelectionTypes.All && current.Date == dayView.SelectionStart.Date)
                 {
@@ -69,7 +68,7 @@ namespace Dalvavio.Windows.Forms
                     finally
                     {
                         if (pen != null)
-                            ((IDisposable)pen).Dispose();
+                            pen.Dispose();
                     }
                 }
                 brush = new SolidBrush(Color.White);
@@ -80,7 +79,7 @@ namespace Dalvavio.Windows.Forms
                 finally
                 {
                     if (brush != null)
-                        ((IDisposable)brush).Dispose();
+                        brush.Dispose();
                 }
                 Pen gripPen = new Pen(Color.Black);
                 try
@@ -90,7 +89,7 @@ namespace Dalvavio.Windows.Forms
                 finally
                 {
                     if (gripPen != null)
-                        ((IDisposable)gripPen).Dispose();
+                        gripPen.Dispose();
                 }
                 current = current.AddDays(1);
             }
@@ -100,7 +99,7 @@ namespace Dalvavio.Windows.Forms
             int top = CoordinateFromMinute(MinutesFromDateTime(start), false);
             int height = CoordinateFromMinute(MinutesFromDateTime(end), true) - top;
             if(height == 0)
-                height = CoordinateFromMinute(MinutesFromDateTime(end) + (int)dayView.MinutesPerSlot, true)  - top;
+                height = CoordinateFromMinute(MinutesFromDateTime(end) + dayView.MinutesPerSlot, true)  - top;
             Rectangle selectionRect = new Rectangle(rect.Left, top, rect.Width, height);
             g.FillRectangle(brush, selectionRect);
             if (drawBorder)
@@ -130,10 +129,10 @@ namespace Dalvavio.Windows.Forms
         {
             double slot;
 
-            slot = ((double)minuteValue) / ((double)dayView.MinutesPerSlot);
+            slot = (double)minuteValue / dayView.MinutesPerSlot;
 
             // Normalize the slot for hours this type was configured for.
-            slot -= (double)dayView.StartHour * (double)dayView.SlotsPerHour;
+            slot -= dayView.StartHour * dayView.SlotsPerHour;
 
             if (end)
             {
@@ -212,7 +211,7 @@ namespace Dalvavio.Windows.Forms
         /// </summary>
         internal int MinutesFromCoords(int y)
         {
-            return (int)(dayView.StartHour * 60 + (GetSlotNumFromCoordinate(y) * dayView.MinutesPerSlot));
+            return dayView.StartHour * 60 + (GetSlotNumFromCoordinate(y) * dayView.MinutesPerSlot);
         }
 
         /// <summary>

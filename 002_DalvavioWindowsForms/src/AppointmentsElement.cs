@@ -112,14 +112,6 @@ namespace Dalvavio.Windows.Forms
         /// </summary>
         private void CalculateAppointmentPositions(int dayNum)
         {
-            DateTime startDate ;
-            DateTime dayViewStartDate = dayView.StartDate;
-            dayViewStartDate = dayViewStartDate.Date;
-            dayViewStartDate = dayViewStartDate.AddDays(dayNum);
-            startDate = dayViewStartDate.AddHours(dayView.StartHour);
-            DateTime endDate = startDate.AddHours(dayView.EndHour - dayView.StartHour);
-            endDate = endDate.AddSeconds(-1);
-
             List<Appointment> displayAppointmentsForDay =
                 appointmentsToDisplay[dayNum] = new List<Appointment>(dayView.Appointments.Count);
 

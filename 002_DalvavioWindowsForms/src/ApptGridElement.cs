@@ -127,9 +127,7 @@ namespace Dalvavio.Windows.Forms
 
         internal int SlotFromDate(int minuteValue, bool end)
         {
-            double slot;
-
-            slot = (double)minuteValue / dayView.MinutesPerSlot;
+            double slot = (double)minuteValue / dayView.MinutesPerSlot;
 
             // Normalize the slot for hours this type was configured for.
             slot -= dayView.StartHour * dayView.SlotsPerHour;
@@ -201,8 +199,7 @@ namespace Dalvavio.Windows.Forms
 
         internal DateTime DateTimeFromCoords(int x, int y)
         {
-            DateTime dtRet = dayView.StartDate;
-            dtRet = dtRet.Date.AddDays(GetDayFromCoordinate(x));
+            DateTime dtRet = dayView.StartDate.Date.AddDays(GetDayFromCoordinate(x));
             return dtRet.AddMinutes(dayView.StartHour * 60 + (GetSlotNumFromCoordinate(y) * dayView.MinutesPerSlot));
         }
 
@@ -220,7 +217,7 @@ namespace Dalvavio.Windows.Forms
         private int GetSlotNumFromCoordinate(int yCoord)
         {
             yCoord = yCoord - bounds.Y;
-            return (int)Math.Floor((double)(Math.Max(Math.Min(yCoord, bounds.Height), 0) / (double)dayView.TimeSlotHeight));
+            return (int)Math.Floor(Math.Max(Math.Min(yCoord, bounds.Height), 0) / (double)dayView.TimeSlotHeight);
         }
 
         /// <summary>
@@ -238,8 +235,7 @@ namespace Dalvavio.Windows.Forms
 
             xCoord = xCoord - bounds.X;
             
-            int day = xCoord / dayColumnWidth;
-            return day;
+            return xCoord / dayColumnWidth;
         }
 
         public override void OnStyleChanged(string key)

@@ -91,7 +91,6 @@ namespace Dalvavio.Tools.Xml
 				for (int i = 0; i < infos.Length; i++)
 				{
 					PropertyInfo info = infos[i];
-					Type infoType = info.PropertyType;
 
 					// Get deserialization info for each attribute.
 					foreach (object attribute in info.GetCustomAttributes(false))
